@@ -21,6 +21,7 @@ public class CommandsTests
         Run("SHP_EDU\ncircle 2\n1.5\n");
         string[] lines = File.ReadAllLines(@"c:\NortaBex\Edu\Shapes\cad.shp");
         Assert.Equal("shp", lines[0]);
+        Assert.Equal("9", lines[1]);
         Assert.Equal(11, lines.Length);
         for (int i = 2; i < lines.Length; i++)
             Assert.Equal(string.Format("{0:E}\t{1:E}", 2 * Math.Cos((i - 2) * 0.75), 2 * Math.Sin((i - 2) * 0.75)), lines[i]);
@@ -30,7 +31,9 @@ public class CommandsTests
     public void ShpProKeepsHalfStepOnEnter()
     {
         Run("SHP_PRO\ncircle 1\n\n");
-        Assert.Equal(15, File.ReadAllLines(@"c:\NortaBex\Pro\Shapes\cad.shp").Length);
+        string[] lines = File.ReadAllLines(@"c:\NortaBex\Pro\Shapes\cad.shp");
+        Assert.Equal("13", lines[1]);
+        Assert.Equal(15, lines.Length);
     }
 
     [Fact]

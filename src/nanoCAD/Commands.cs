@@ -3,6 +3,7 @@ using HostMgd.EditorInput;
 using Teigha.Runtime;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
+using System;
 using System.IO;
 
 namespace NortaBex.nanoCAD
@@ -47,7 +48,7 @@ namespace NortaBex.nanoCAD
                 string fname = @"c:\NortaBex\Edu\Shapes\cad.shp";
                 StreamWriter sw = new StreamWriter(fname);
                 double len = crv.GetDistanceAtParameter(crv.EndParam);
-                int size= (int)(len / step);
+                int size= (int)Math.Ceiling(len / step);
                 sw.WriteLine("shp");
                 sw.WriteLine(size);
                 double pos = 0.0;
@@ -100,7 +101,7 @@ namespace NortaBex.nanoCAD
                 string fname = @"c:\NortaBex\Pro\Shapes\cad.shp";
                 StreamWriter sw = new StreamWriter(fname);
                 double len = crv.GetDistanceAtParameter(crv.EndParam);
-                int size = (int)(len / step);
+                int size = (int)Math.Ceiling(len / step);
                 sw.WriteLine("shp");
                 sw.WriteLine(size);
                 double pos = 0.0;
