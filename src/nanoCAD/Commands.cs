@@ -32,8 +32,7 @@ namespace NortaBex.nanoCAD
 
             using(Transaction tr = db.TransactionManager.StartTransaction())
             {
-                Entity ent = tr.GetObject(per.ObjectId, OpenMode.ForRead) as Entity;
-                Curve crv = ent as Curve;
+                Curve crv = tr.GetObject(per.ObjectId, OpenMode.ForRead) as Curve;
                 if (crv == null)
                 {
                     ed.WriteMessage("Not a curve");
@@ -85,8 +84,7 @@ namespace NortaBex.nanoCAD
 
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
-                Entity ent = tr.GetObject(per.ObjectId, OpenMode.ForRead) as Entity;
-                Curve crv = ent as Curve;
+                Curve crv = tr.GetObject(per.ObjectId, OpenMode.ForRead) as Curve;
                 if (crv == null)
                 {
                     ed.WriteMessage("Not a curve");
